@@ -1,0 +1,7 @@
+namespace HierarchicalPathfindingApplication.Events
+{
+    /// <summary>
+    /// Carries no data. It only tells canvases to redraw.
+    /// </summary>
+    public class CanvasUpdateEvent { }
+}

@@ -1,0 +1,9 @@
+namespace HierarchicalPathfindingApplication.Pages
+{
+    /// <summary>
+    /// Interaction logic for MainView.xaml
+    /// </summary>
+    public partial class MainView
+    {
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+
+namespace HierarchicalPathfinding.Models.Assets
+{
+    public class AbstractGraph
+    {
+        public int Levels { get; set; }
+        public Map SourceMap { get; set; }
+        public BaseGraph BaseLowLevelGraph { get; set; }
+        public List<Node>[] NodesInLevels { get; set; }
+        // Represents all Clusters organized by level
+        public List<Cluster>[] C { get; set; }
+        public int ClusterSize { get; set; }
+        public Node Start { get; set; }
+        public Node Goal { get; set; }
+
+        public AbstractGraph(BaseGraph baseGraph, Map map, int clusterSize, Node start = null, Node goal = null)
+        {
+            Levels = GetNumberOfLevels(baseGraph, clusterSize);
+            BaseLowLevelGraph = baseGraph;
+            // Sized Levels + 1 so both arrays can be indexed by level number 0 through Levels.
+            C = new List<Cluster>[Levels + 1];
+            NodesInLevels = new List<Node>[Levels + 1];
+            SourceMap = map;
+            ClusterSize = clusterSize;
+            Start = start;
+            Goal = goal;
+        }
+
+        /// <summary>
+        /// Doubles the region size each pass until the map's width or height spans at least one
+        /// region. ClusterSize must be nonzero or the division throws.
+        /// </summary>
+        private int GetNumberOfLevels(BaseGraph graph, int clusterSize)
+        {
+            int levels = 1;
+            int upperCluster = 0, lowerCluster = 0;
+            while (upperCluster < 1 && lowerCluster < 1)
+            {
+                // The size compounds: with size 10, passes give 20, then 80, then 640.
+                clusterSize = (int)(Math.Pow(2.0, (double)levels) * clusterSize);
+                // Integer division runs before Ceiling, so any remainder is already dropped.
+                upperCluster = (int) Math.Ceiling((decimal)(graph.SourceMap.Width / clusterSize));
+                lowerCluster = (int)Math.Ceiling((decimal)(graph.SourceMap.Height / clusterSize));
+                levels++;
+            }
+            // Example: size 10 on a 100x100 map stops after one pass with levels 2, and this
+            // returns 3.
+            levels++;
+            return levels;
+        }
+    }
+}
