@@ -183,7 +183,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             {
                 StartNode = n1,
                 EndNode = n2,
-                Type = Hierarchical_Pathfinding_Galtalin.Assets.Position.InterEdge,
+                Type = Position.InterEdge,
                 Weight = 1
             };
 
@@ -191,7 +191,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             {
                 StartNode = n2,
                 EndNode = n1,
-                Type = Hierarchical_Pathfinding_Galtalin.Assets.Position.InterEdge,
+                Type = Position.InterEdge,
                 Weight = 1
             };
 
@@ -281,7 +281,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                         StartNode = s,
                         EndNode = goal,
                         Weight = distanceTowardsGoal,
-                        Type = Hierarchical_Pathfinding_Galtalin.Assets.Position.IntraEdge,
+                        Type = Position.IntraEdge,
                         LowerLevelPath = path
                     };
 
@@ -294,7 +294,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                         StartNode = goal,
                         EndNode = s,
                         Weight = distanceTowardsStart,
-                        Type = Hierarchical_Pathfinding_Galtalin.Assets.Position.IntraEdge,
+                        Type = Position.IntraEdge,
                         LowerLevelPath = backPath
                     };
                     goal.AdjacentEdges.Add(backPathEdge);
@@ -374,7 +374,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                                 StartNode = start,
                                 EndNode = goal,
                                 Weight = distanceTowardsGoal,
-                                Type = Hierarchical_Pathfinding_Galtalin.Assets.Position.IntraEdge,
+                                Type = Position.IntraEdge,
                                 LowerLevelPath = path
                             };
 
@@ -387,7 +387,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                                 StartNode = goal,
                                 EndNode = start,
                                 Weight = distanceTowardsStart,
-                                Type = Hierarchical_Pathfinding_Galtalin.Assets.Position.IntraEdge,
+                                Type = Position.IntraEdge,
                                 LowerLevelPath = backPath
                             };
                             goal.AdjacentEdges.Add(edge21);
@@ -467,14 +467,14 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                         {
                             StartNode = n1,
                             EndNode = n2,
-                            Type = Hierarchical_Pathfinding_Galtalin.Assets.Position.InterEdge,
+                            Type = Position.InterEdge,
                             Weight = 1
                         };
                         Edge e2 = new Edge
                         {
                             StartNode = n2,
                             EndNode = n1,
-                            Type = Hierarchical_Pathfinding_Galtalin.Assets.Position.InterEdge,
+                            Type = Position.InterEdge,
                             Weight = 1
                         };
                         List<Node> C1NodeList = new List<Node>();

@@ -132,9 +132,9 @@ namespace HierarchicalPathfinding.Core.Models
             var interNode1 = new Node(ClusterLevel(c1, c2), coordinates[0]);
             var interNode2 = new Node(ClusterLevel(c1, c2), coordinates[1]);
             var interEdge1 = new Edge()
-                {StartNode = interNode1, EndNode = interNode2, Type = Position.Entrance, Weight = 1};
+                {StartNode = interNode1, EndNode = interNode2, Type = Position.InterEdge, Weight = 1};
             var interEdge2 = new Edge()
-                {StartNode = interNode2, EndNode = interNode1, Type = Position.Entrance, Weight = 1};
+                {StartNode = interNode2, EndNode = interNode1, Type = Position.InterEdge, Weight = 1};
             interNode1.AdjacentEdges.Add(interEdge1);
             interNode2.AdjacentEdges.Add(interEdge2);
             if (!c1.EntranceNodes.ContainsKey(coordinates[0]))
@@ -207,7 +207,7 @@ namespace HierarchicalPathfinding.Core.Models
                     {
                         // The low-level path is stored on the edge so refinement can expand it
                         // later without searching again.
-                        Edge e1 = new Edge() {StartNode = s, EndNode = node, Weight = distance1, Type = Position.Free,LowerLevelPath = path1};
+                        Edge e1 = new Edge() {StartNode = s, EndNode = node, Weight = distance1, Type = Position.IntraEdge,LowerLevelPath = path1};
                         s.AdjacentEdges.Add(e1);
                     }
                 }
@@ -216,7 +216,7 @@ namespace HierarchicalPathfinding.Core.Models
                 {
                     if (path2.Count > 0)
                     {
-                        Edge e2 = new Edge() {StartNode = node, EndNode = s, Weight = distance2, Type = Position.Free,LowerLevelPath = path2};
+                        Edge e2 = new Edge() {StartNode = node, EndNode = s, Weight = distance2, Type = Position.IntraEdge,LowerLevelPath = path2};
                         node.AdjacentEdges.Add(e2);
                     }
                 }
@@ -263,14 +263,14 @@ namespace HierarchicalPathfinding.Core.Models
                         if (distance1 < float.PositiveInfinity)
                         {
                             edge1 = new Edge()
-                                {StartNode = upperNode, EndNode = lowerNode, Weight = distance1, Type = Position.Free,LowerLevelPath = path1};
+                                {StartNode = upperNode, EndNode = lowerNode, Weight = distance1, Type = Position.IntraEdge,LowerLevelPath = path1};
                             upperNode.AdjacentEdges.Add(edge1);
                         }
 
                         if (distance2 < float.PositiveInfinity)
                         {
                             edge2 = new Edge()
-                                {StartNode = lowerNode, EndNode = upperNode, Weight = distance2, Type = Position.Free,LowerLevelPath = path2};
+                                {StartNode = lowerNode, EndNode = upperNode, Weight = distance2, Type = Position.IntraEdge,LowerLevelPath = path2};
                             lowerNode.AdjacentEdges.Add(edge2);
                         }
 
@@ -316,12 +316,12 @@ namespace HierarchicalPathfinding.Core.Models
             // query selects the reverse direction.
             List<Edge> entrancesCluster1To2 = lowCluster1.EntranceNodes.Values
                 .SelectMany(n => n.AdjacentEdges.Where(e =>
-                    e.Type == Position.Entrance && !ClusterRepository.DoesClusterContainsNode(lowCluster1, e.EndNode) &&
+                    e.Type == Position.InterEdge && !ClusterRepository.DoesClusterContainsNode(lowCluster1, e.EndNode) &&
                     ClusterRepository.DoesClusterContainsNode(lowCluster2, e.EndNode))).ToList();
 
             List<Edge> entrancesCluster2To1 = lowCluster2.EntranceNodes.Values
                 .SelectMany(n => n.AdjacentEdges.Where(e =>
-                    e.Type == Position.Entrance && !ClusterRepository.DoesClusterContainsNode(lowCluster2, e.EndNode) &&
+                    e.Type == Position.InterEdge && !ClusterRepository.DoesClusterContainsNode(lowCluster2, e.EndNode) &&
                     ClusterRepository.DoesClusterContainsNode(lowCluster1, e.EndNode))).ToList();
 
             foreach (var e1 in entrancesCluster1To2)
@@ -334,9 +334,9 @@ namespace HierarchicalPathfinding.Core.Models
                         var node1 = new Node(ClusterLevel(c1, c2), e1.StartNode.Coordinates);
                         var node2 = new Node(ClusterLevel(c1, c2), e2.StartNode.Coordinates);
                         var e1Low = new Edge()
-                            {StartNode = node1, EndNode = node2, Type = Position.Entrance, Weight = 1};
+                            {StartNode = node1, EndNode = node2, Type = Position.InterEdge, Weight = 1};
                         var e2Low = new Edge()
-                            {StartNode = node2, EndNode = node1, Type = Position.Entrance, Weight = 1};
+                            {StartNode = node2, EndNode = node1, Type = Position.InterEdge, Weight = 1};
                         List<Node> nodesToAdd1 = new List<Node>();
                         List<Node> nodesToAdd2 = new List<Node>();
                         if (!node1.AdjacentEdges.Contains(e1Low))

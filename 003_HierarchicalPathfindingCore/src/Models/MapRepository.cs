@@ -22,7 +22,7 @@ namespace HierarchicalPathfinding.Core.Models
 
         /// <summary>
         /// Straight moves cost 1 and diagonal moves cost sqrt(2), about 1.414. Every base edge is
-        /// typed Entrance, which GetEntrances filters on.
+        /// typed InterEdge, which GetEntrances filters on.
         /// </summary>
         private static void CreateEdges(Map map, Dictionary<Point, Node> nodes)
         {
@@ -43,7 +43,7 @@ namespace HierarchicalPathfinding.Core.Models
                     {
                         // nodes[point] exists because a free cell always has a node from
                         // CreateNodes.
-                        var e = new Edge() {StartNode = node, EndNode = nodes[point], Type = Position.Entrance, Weight = 1};
+                        var e = new Edge() {StartNode = node, EndNode = nodes[point], Type = Position.InterEdge, Weight = 1};
                         node.AdjacentEdges.Add(e);
                         map.Edges.Add(e);
                     }
@@ -63,7 +63,7 @@ namespace HierarchicalPathfinding.Core.Models
                         map.Base[node.Coordinates.Y][point.X] == false && map.Base[point.Y][node.Coordinates.X] == false &&
                         map.Base[point.Y][point.X] == false)
                     {
-                        var e = new Edge() {StartNode = node, EndNode = nodes[point], Type = Position.Entrance, Weight = (float)Math.Sqrt(2)};
+                        var e = new Edge() {StartNode = node, EndNode = nodes[point], Type = Position.InterEdge, Weight = (float)Math.Sqrt(2)};
                         node.AdjacentEdges.Add(e);
                         map.Edges.Add(e);
                     }

@@ -272,8 +272,8 @@ namespace HierarchicalPathfinding.Core.Models
         }
 
         /// <summary>
-        /// Breadth-first descent: every edge begins at the top level; an external edge is replaced
-        /// by its lower-level path one level down, an internal edge is queued again one level
+        /// Breadth-first descent: every edge begins at the top level; an intra edge is replaced
+        /// by its lower-level path one level down, an inter edge is queued again one level
         /// lower, and only level-0 edges reach the output, in order.
         /// </summary>
         public static LinkedList<Edge> RefinePath(LinkedList<Edge> absPath, AbstractGraph abstractGraph)
@@ -291,7 +291,7 @@ namespace HierarchicalPathfinding.Core.Models
                 if (activeEdge.Level == 0)
                 {
                     loPath.AddLast(activeEdge);
-                }else if (activeEdge.Type == Position.EXTERNAL)
+                }else if (activeEdge.Type == Position.IntraEdge)
                 {
                     foreach (var subedge in activeEdge.LowerLevelPath)
                     {
@@ -299,7 +299,7 @@ namespace HierarchicalPathfinding.Core.Models
                         nasa.Enqueue(subedge);
                     }
                 }
-                else if(activeEdge.Type == Position.INTERNAL)
+                else if(activeEdge.Type == Position.InterEdge)
                 {
                     activeEdge.SetLevel(activeEdge.Level - 1);
                     nasa.Enqueue(activeEdge);
