@@ -260,14 +260,14 @@ namespace HierarchicalPathfinding.Core.Models
                         var distance1 = SearchForDistance(path1);
                         var distance2 = SearchForDistance(path2);
 
-                        if (distance1 < float.PositiveInfinity)
+                        if (distance1 < float.PositiveInfinity && path1.Count > 0)
                         {
                             edge1 = new Edge()
                                 {StartNode = upperNode, EndNode = lowerNode, Weight = distance1, Type = Position.IntraEdge,LowerLevelPath = path1};
                             upperNode.AdjacentEdges.Add(edge1);
                         }
 
-                        if (distance2 < float.PositiveInfinity)
+                        if (distance2 < float.PositiveInfinity && path2.Count > 0)
                         {
                             edge2 = new Edge()
                                 {StartNode = lowerNode, EndNode = upperNode, Weight = distance2, Type = Position.IntraEdge,LowerLevelPath = path2};

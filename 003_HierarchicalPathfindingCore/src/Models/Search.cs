@@ -315,6 +315,8 @@ namespace HierarchicalPathfinding.Core.Models
         /// </summary>
         public static LinkedList<Edge> PathSmoothing(LinkedList<Edge> llPath, BaseGraph baseGraph)
         {
+            // Copies of the edges take the new weights, so the graph's own edges stay as they were.
+            llPath = new LinkedList<Edge>(llPath.Select(e => new Edge() { StartNode = e.StartNode, EndNode = e.EndNode, Type = e.Type, Weight = e.Weight, Level = e.Level }));
             // j indexes the last edge in smoothPath.
             int j = 0;
             LinkedList<Edge> smoothPath = new LinkedList<Edge>();
