@@ -194,10 +194,10 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                     }
 
                     // The shortcut branch is tried only once some edge has been recorded and the
-                    // neighbour already has a parent that can see it.
-                    if (pathEdges.Count > 0 && nextNode.ParentNode != null && Pathfinding.LineOfSight(nextNode.ParentNode.Coordinates, nextNode.Coordinates, graph))
+                    // active node has a parent that can see the neighbour.
+                    if (pathEdges.Count > 0 && activeNode.ParentNode != null && Pathfinding.LineOfSight(activeNode.ParentNode.Coordinates, nextNode.Coordinates, graph))
                     {                     
-                        var newCost = compareCost[activeNode.Coordinates] + edge.Weight + nextNode.ParentNode.ParentCost;
+                        var newCost = compareCost[activeNode.Coordinates] + edge.Weight + activeNode.ParentNode.ParentCost;
                         if (newCost >= oldEdgeCost)
                         {
                             continue;

@@ -14,7 +14,7 @@ namespace Hierarchical_Pathfinding_Galtalin
             string fileName = "baseTestMap.map";
             // The path is built relative to the executable folder, so the map file must sit in a
             // Maps folder one level above it.
-            string filePath = System.IO.Path.Combine(AppContext.BaseDirectory, "..\\Maps\\", fileName);
+            string filePath = System.IO.Path.Combine(AppContext.BaseDirectory, "..", "Maps", fileName);
             bool theta = true; //false for A*
 
             Map map = MapRepository.LoadFromFile(filePath);
