@@ -85,6 +85,17 @@ namespace HierarchicalPathfinding.Tests
             return result.Path.Select(e => e.StartNode.Coordinates).Append(result.Path.Last.Value.EndNode.Coordinates).ToList();
         }
 
+        /// <summary>
+        /// Runs the search again on the same Map object: it keeps its graph and gives the same path.
+        /// </summary>
+        static void AssertSameOnSecondRun(IAlgorithm algo, Map map, AlgoResult first)
+        {
+            var second = Run(algo, map, Start, Goal);
+            Assert.Same(first.AbsGraph, second.AbsGraph);
+            Assert.Equal(first.Length, second.Length);
+            Assert.Equal(Cells(first), Cells(second));
+        }
+
         [Fact]
         public void MapFactory_reads_size_and_blocked_cells_and_refuses_unknown_characters()
         {
@@ -132,11 +143,7 @@ namespace HierarchicalPathfinding.Tests
             var first = Run(algo, map, Start, Goal);
             AssertGridPath(map, first.Path, Start, Goal);
             Assert.Equal(3, first.AbsGraph.Levels);
-
-            var second = Run(algo, map, Start, Goal);
-            Assert.Same(first.AbsGraph, second.AbsGraph);
-            Assert.Equal(first.Length, second.Length);
-            Assert.Equal(Cells(first), Cells(second));
+            AssertSameOnSecondRun(algo, map, first);
         }
 
         [Fact]
@@ -163,10 +170,7 @@ namespace HierarchicalPathfinding.Tests
             AssertSmoothedPath(map, first, Run(Algorithm("Hierarchical Pathfinding A*"), map, Start, Goal), Start, Goal);
 
             // The graph is kept for the same map; smoothing must leave its edge weights alone.
-            var second = Run(algo, map, Start, Goal);
-            Assert.Same(first.AbsGraph, second.AbsGraph);
-            Assert.Equal(first.Length, second.Length);
-            Assert.Equal(Cells(first), Cells(second));
+            AssertSameOnSecondRun(algo, map, first);
         }
 
         [Fact]
