@@ -29,25 +29,24 @@ namespace HierarchicalPathfinding.Models.Assets
         }
 
         /// <summary>
-        /// Doubles the region size each pass until the map's width or height spans at least one
-        /// region. ClusterSize must be nonzero or the division throws.
+        /// Doubles the cluster side per level, as BuildClusters does, until one cluster covers the
+        /// whole map; that level is the top. ClusterSize must be nonzero or the division throws.
         /// </summary>
         private int GetNumberOfLevels(BaseGraph graph, int clusterSize)
         {
             int levels = 1;
             int upperCluster = 0, lowerCluster = 0;
-            while (upperCluster < 1 && lowerCluster < 1)
+            do
             {
-                // The size compounds: with size 10, passes give 20, then 80, then 640.
-                clusterSize = (int)(Math.Pow(2.0, (double)levels) * clusterSize);
-                // Integer division runs before Ceiling, so any remainder is already dropped.
-                upperCluster = (int) Math.Ceiling((decimal)(graph.SourceMap.Width / clusterSize));
-                lowerCluster = (int)Math.Ceiling((decimal)(graph.SourceMap.Height / clusterSize));
+                // Side of a level (levels + 1) cluster: with size 10, passes give 20, then 40, then 80.
+                int levelClusterSize = (int)(Math.Pow(2.0, (double)levels) * clusterSize);
+                // Rounded up, as BuildClusters counts its clusters.
+                upperCluster = (int) Math.Ceiling((decimal)graph.SourceMap.Width / levelClusterSize);
+                lowerCluster = (int)Math.Ceiling((decimal)graph.SourceMap.Height / levelClusterSize);
                 levels++;
             }
-            // Example: size 10 on a 100x100 map stops after one pass with levels 2, and this
-            // returns 3.
-            levels++;
+            while (upperCluster > 1 || lowerCluster > 1);
+            // Example: size 10 on a 100x100 map gives sides 20, 40, 80 and 160, and this returns 5.
             return levels;
         }
     }

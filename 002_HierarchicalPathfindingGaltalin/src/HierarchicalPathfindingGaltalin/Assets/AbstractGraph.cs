@@ -27,14 +27,15 @@ namespace HierarchicalPathfindingGaltalin.Assets
             int level = 1;
             int yClusters = 0;
             int xClusters = 0;
-            while (yClusters < 1 && xClusters < 1)
+            // The cluster side doubles per level; the level where one cluster covers the map is the top.
+            do
             {
-                clusterSize = (int)(Math.Pow(2, level) * clusterSize);
-                yClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Width / clusterSize);
-                xClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Height / clusterSize);
+                int levelClusterSize = (int)(Math.Pow(2, level) * clusterSize);
+                yClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Width / levelClusterSize);
+                xClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Height / levelClusterSize);
                 level++;
             }
-            level++;
+            while (yClusters > 1 || xClusters > 1);
             return level;
         }
     }
