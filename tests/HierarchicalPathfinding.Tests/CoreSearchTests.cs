@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading.Tasks;
 using HierarchicalPathfinding.Core.Algorithms;
 using HierarchicalPathfinding.Core.Factories;
 using HierarchicalPathfinding.Core.Models;
@@ -107,6 +108,11 @@ namespace HierarchicalPathfinding.Tests
             Assert.Equal(new[] { 0, 0, 0, 1, 1, 1, 1 }, map.BinaryRepresentation[0]);
             Assert.All(map.Base[1], Assert.False);
 
+            // A row of trees and water alone is a map row too.
+            var trees = new MapFactory().LoadFromFile(new[] { "type octile", "height 3", "width 4", "map", "....", "TTWW", "...." });
+            Assert.All(trees.Base[1], Assert.True);
+            Assert.All(trees.Base[2], Assert.False);
+
             var error = Assert.Throws<Exception>(() => new MapFactory().LoadFromFile(new[] { "type octile", "height 1", "width 3", "map", ".X." }));
             Assert.Equal("Invalid SourceMap Character.", error.Message);
         }
@@ -143,7 +149,47 @@ namespace HierarchicalPathfinding.Tests
             var first = Run(algo, map, Start, Goal);
             AssertGridPath(map, first.Path, Start, Goal);
             Assert.Equal(3, first.AbsGraph.Levels);
+            Assert.NotEmpty(first.NodesExpanded);
+            Assert.NotEmpty(first.StartGoalExpanded);
             AssertSameOnSecondRun(algo, map, first);
+        }
+
+        [Fact]
+        public async Task Levels_grow_until_one_cluster_covers_the_map_and_a_cluster_over_half_the_map_is_searched()
+        {
+            // Sides 10, 20, 40 and 80 on an 80x20 map: 8x2, 4x1, 2x1 and 1x1 clusters.
+            var wide = Run(new HPAStar(), Load((x, y) => false, width: 80, height: 20), Start, new Point(75, 15));
+            Assert.Equal(new[] { 16, 4, 2, 1 }, Enumerable.Range(1, wide.AbsGraph.Levels).Select(l => wide.AbsGraph.C[l].Count));
+
+            var map = Load(Wall);
+            var search = Task.Run(() => Run(new HPAStar(), map, Start, Goal, clusterSize: 25));
+            Assert.Same(search, await Task.WhenAny(search, Task.Delay(TimeSpan.FromSeconds(30))));
+            var result = await search;
+            AssertGridPath(map, result.Path, Start, Goal);
+            Assert.Equal(2, result.AbsGraph.Levels);
+        }
+
+        [Fact]
+        public void A_corner_entrance_is_one_node_with_both_crossings_and_every_lifted_node_is_listed()
+        {
+            var graph = Run(new HPAStar(), Load((x, y) => false), Start, Goal).AbsGraph;
+
+            for (int level = 1; level < graph.Levels; level++)
+            {
+                var stored = graph.C[level].SelectMany(c => c.EntranceNodes.Values).ToList();
+                var crossings = stored.SelectMany(n => n.AdjacentEdges).Where(e => e.LowerLevelPath == null).ToList();
+                Assert.All(crossings, e => Assert.Contains(e.EndNode, stored));
+                Assert.Equal(crossings.Count, crossings.Select(e => (e.StartNode, e.EndNode)).Distinct().Count());
+                // (9,9) on level 1 and (19,19) on level 2 lie on the right and the bottom border of their cluster.
+                int last = (10 << (level - 1)) - 1;
+                var corner = stored.Single(n => n.Coordinates == new Point(last, last));
+                Assert.Equal(new[] { new Point(last, last + 1), new Point(last + 1, last) },
+                    crossings.Where(e => e.StartNode == corner).Select(e => e.EndNode.Coordinates).OrderBy(p => p.X));
+                if (level > 1)
+                {
+                    Assert.True(new HashSet<Node>(stored).SetEquals(graph.NodesInLevels[level]));
+                }
+            }
         }
 
         [Fact]
@@ -220,6 +266,10 @@ namespace HierarchicalPathfinding.Tests
                     Assert.DoesNotContain(cluster.EntranceNodes.Values.SelectMany(n => n.AdjacentEdges), e => e.EndNode == end || e.StartNode == end);
                 }
             }
+
+            // A start on the entrance cell (9,9) leaves that entrance in the kept graph.
+            var onEntrance = Run(algo, map, new Point(9, 9), Goal);
+            Assert.Contains(new Point(9, 9), onEntrance.AbsGraph.C[1].Single(c => c.Bounds.Lower == new Point(0, 0)).EntranceNodes.Keys);
         }
 
         [Fact]

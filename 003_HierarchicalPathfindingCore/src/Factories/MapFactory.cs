@@ -8,13 +8,13 @@ namespace HierarchicalPathfinding.Core.Factories
     public class MapFactory : IMapFactory
     {
         /// <summary>
-        /// The pattern makes nearly every part optional, so it matches a very wide range of text;
-        /// the real parsing below depends on findHeader.
+        /// The height and width lines of the header are required, each after a line break; the
+        /// rest of the pattern is optional. The real parsing below depends on findHeader.
         /// </summary>
         private static readonly Regex isRightMapFormat = new Regex(@"(((?<type>type\s{1}octile)?)?
-                                                                    \n((?<height>height\s{1}\d+)?)?
-                                                                    \n((?<width>width\s{1}\d+)?)?
-                                                                    \n((?<map>\.|@|T)?))?(map)?
+                                                                    \n(?<height>height\s{1}\d+)
+                                                                    \n(?<width>width\s{1}\d+)
+                                                                    \n((?<map>\.|@|T)?))(map)?
                                                                     (((?<mapLine>\n[\W|T|G|O|S|W](\.*@*T*O*S*W*G*)*)?)?)", RegexOptions.IgnorePatternWhitespace);
 
         /// <summary>
@@ -25,10 +25,10 @@ namespace HierarchicalPathfinding.Core.Factories
                                                                 \n(?<height>height\s{1}\d+)?\n(?<width>width\s{1}\d+)?\n)map)", RegexOptions.IgnorePatternWhitespace);
 
         /// <summary>
-        /// The class matches any single '.', '+', '|' or '@', so header lines are skipped only
-        /// because they contain none of these.
+        /// The class matches any single '.', '+', '|', '@' or map letter (T, O, W, G, S), so header
+        /// lines are skipped only because they contain none of these.
         /// </summary>
-        private static readonly Regex findMapLine = new Regex(@"[\.+|@+]", RegexOptions.IgnorePatternWhitespace);
+        private static readonly Regex findMapLine = new Regex(@"[\.+|@+TOWGS]", RegexOptions.IgnorePatternWhitespace);
 
         public Map LoadFromFile(string[] inputFile)
         {

@@ -213,7 +213,9 @@ namespace HierarchicalPathfinding.Core.Models
             for (var i = 1; i < abstractGraph.Levels; i++)
             {
                 var cluster = ClusterRepository.DetermineCluster(n, i, abstractGraph);
-                cluster.EntranceNodes.Remove(n.Coordinates);
+                // A start or goal on an entrance cell was never stored, so the entrance stays.
+                if (cluster.EntranceNodes.TryGetValue(n.Coordinates, out var stored) && stored == n)
+                    cluster.EntranceNodes.Remove(n.Coordinates);
                 // Edges are collected first and removed afterwards because AdjacentEdges cannot
                 // change while it is enumerated.
                 List<Edge> itemsToRemove = new List<Edge>();

@@ -48,7 +48,9 @@ namespace HierarchicalPathfinding.Core.Models
             AbsGraph = algo.AbsGraph;
             BaseGraph = algo.BaseGraph;
             NodesExpandedCount = algo.NodesExpandedCount;
+            NodesExpanded = algo.NodesExpanded;
             StartGoalExpandedCount = algo.StartGoalExpandedCount;
+            StartGoalExpanded = algo.StartGoalExpanded;
         }
     }
 }

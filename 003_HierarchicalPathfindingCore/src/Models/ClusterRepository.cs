@@ -124,35 +124,31 @@ namespace HierarchicalPathfinding.Core.Models
 
         /// <summary>
         /// Adds a pair of opposite edges of weight 1 between facing cells. If a cell already has an
-        /// entrance node, the edge goes onto the existing node so entrances are never duplicated.
+        /// entrance node, both edges use the existing node so entrances are never duplicated, and a
+        /// crossing that is already there is not added again.
         /// </summary>
         private static void InterEdge(Cluster c1, Cluster c2, int position, AbstractGraph graph)
         {
             var coordinates = GetCoordinates(c1, c2, position);
-            var interNode1 = new Node(ClusterLevel(c1, c2), coordinates[0]);
-            var interNode2 = new Node(ClusterLevel(c1, c2), coordinates[1]);
+            var interNode1 = c1.EntranceNodes.ContainsKey(coordinates[0]) ? c1.EntranceNodes[coordinates[0]] : new Node(ClusterLevel(c1, c2), coordinates[0]);
+            var interNode2 = c2.EntranceNodes.ContainsKey(coordinates[1]) ? c2.EntranceNodes[coordinates[1]] : new Node(ClusterLevel(c1, c2), coordinates[1]);
             var interEdge1 = new Edge()
                 {StartNode = interNode1, EndNode = interNode2, Type = Position.InterEdge, Weight = 1};
             var interEdge2 = new Edge()
                 {StartNode = interNode2, EndNode = interNode1, Type = Position.InterEdge, Weight = 1};
-            interNode1.AdjacentEdges.Add(interEdge1);
-            interNode2.AdjacentEdges.Add(interEdge2);
+            if (!interNode1.AdjacentEdges.Any(e => e.EndNode == interNode2))
+            {
+                interNode1.AdjacentEdges.Add(interEdge1);
+                interNode2.AdjacentEdges.Add(interEdge2);
+            }
             if (!c1.EntranceNodes.ContainsKey(coordinates[0]))
             {
                 c1.EntranceNodes.Add(coordinates[0], interNode1);
-            }
-            else
-            {
-                c1.EntranceNodes[coordinates[0]].AdjacentEdges.Add(interEdge1);
             }
 
             if (!c2.EntranceNodes.ContainsKey(coordinates[1]))
             {
                 c2.EntranceNodes.Add(coordinates[1], interNode2);
-            }
-            else
-            {
-                c2.EntranceNodes[coordinates[1]].AdjacentEdges.Add(interEdge2);
             }
         }
 
@@ -331,20 +327,22 @@ namespace HierarchicalPathfinding.Core.Models
                     // Only crossings that exist in both directions are lifted to the parent level.
                     if (e1.EndNode == e2.StartNode)
                     {
-                        var node1 = new Node(ClusterLevel(c1, c2), e1.StartNode.Coordinates);
-                        var node2 = new Node(ClusterLevel(c1, c2), e2.StartNode.Coordinates);
+                        // A cell that already is an entrance of the parent keeps its node, which
+                        // then takes this crossing too.
+                        var node1 = c1.EntranceNodes.ContainsKey(e1.StartNode.Coordinates) ? c1.EntranceNodes[e1.StartNode.Coordinates] : new Node(ClusterLevel(c1, c2), e1.StartNode.Coordinates);
+                        var node2 = c2.EntranceNodes.ContainsKey(e2.StartNode.Coordinates) ? c2.EntranceNodes[e2.StartNode.Coordinates] : new Node(ClusterLevel(c1, c2), e2.StartNode.Coordinates);
                         var e1Low = new Edge()
                             {StartNode = node1, EndNode = node2, Type = Position.InterEdge, Weight = 1};
                         var e2Low = new Edge()
                             {StartNode = node2, EndNode = node1, Type = Position.InterEdge, Weight = 1};
                         List<Node> nodesToAdd1 = new List<Node>();
                         List<Node> nodesToAdd2 = new List<Node>();
-                        if (!node1.AdjacentEdges.Contains(e1Low))
+                        if (!node1.AdjacentEdges.Any(e => e.EndNode == node2))
                         {
                             node1.AdjacentEdges.Add(e1Low);
                         }
 
-                        if (!node2.AdjacentEdges.Contains(e2Low))
+                        if (!node2.AdjacentEdges.Any(e => e.EndNode == node1))
                         {
                             node2.AdjacentEdges.Add(e2Low);
                         }
@@ -362,10 +360,9 @@ namespace HierarchicalPathfinding.Core.Models
                         }
 
 
-                        // This assigns the level's list rather than adding to it, so each matched
-                        // crossing replaces the previous one.
-                        graph.NodesInLevels[c1.Level] = nodesToAdd1;
-                        graph.NodesInLevels[c2.Level] = nodesToAdd2;
+                        // Each matched crossing adds its new nodes to the level's list.
+                        (graph.NodesInLevels[c1.Level] ??= new List<Node>()).AddRange(nodesToAdd1);
+                        (graph.NodesInLevels[c2.Level] ??= new List<Node>()).AddRange(nodesToAdd2);
                     }
                 }
             }
