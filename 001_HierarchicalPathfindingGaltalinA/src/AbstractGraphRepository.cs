@@ -226,12 +226,12 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
         {
 
             List<Cluster> result = new List<Cluster>();
-            // Cluster side grows linearly with level: with clusterSize 10, level 1 is 10, level 2
-            // is 20 and level 3 is 30 cells.
-            int cS = (level * clusterSize);
+            // Cluster side doubles per level, so each cluster holds whole clusters of the level
+            // below: with clusterSize 10, level 1 is 10, level 2 is 20 and level 3 is 40 cells.
+            int cS = (int)(Math.Pow(2, level - 1) * clusterSize);
 
-            int xEdgeLength = (level * clusterSize);
-            int yEdgeLength = (level * clusterSize);
+            int xEdgeLength = cS;
+            int yEdgeLength = cS;
 
             // Rounding up gives a partial cluster at the far edge: a width of 25 with side 10
             // gives 3 columns, the last covering X 20 to 24.
@@ -256,9 +256,8 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                     //Sets Additional parameters like level, xSize, ySize...
                     cluster.GetParameters(level);
 
-                    // Child clusters are only found if they lie fully inside. Sides are multiples,
-                    // but a smaller side need not divide a larger one (20 and 30), so some lower
-                    // clusters straddle borders and belong to no parent.
+                    // Child clusters are only found if they lie fully inside; with doubling sides
+                    // every lower cluster lies inside one parent.
                     if (level > 1)
                     {
                         cluster.LowerLevelClusters = new List<Cluster>();

@@ -162,10 +162,10 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             // lower side.
             var xy = GetCoordinates(c1, c2, position); // [C1 coordinates, C2 coordinates]
 
-            // New nodes are created on every call. If the coordinate already has an entrance, the
-            // edge attaches to a node that is not stored in the cluster.
-            Node n1 = new Node(ClusterLevel(c1, c2), new Point(xy[0].X, xy[0].Y));
-            Node n2 = new Node(ClusterLevel(c1, c2), new Point(xy[1].X, xy[1].Y));
+            // A coordinate that already has an entrance keeps its node, so the edges attach to the
+            // stored node.
+            Node n1 = c1.EntranceNodes.ContainsKey(xy[0]) ? c1.EntranceNodes[xy[0]] : new Node(ClusterLevel(c1, c2), new Point(xy[0].X, xy[0].Y));
+            Node n2 = c2.EntranceNodes.ContainsKey(xy[1]) ? c2.EntranceNodes[xy[1]] : new Node(ClusterLevel(c1, c2), new Point(xy[1].X, xy[1].Y));
 
 
             if (!c1.EntranceNodes.ContainsKey(xy[0]))
@@ -196,11 +196,11 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             };
 
 
-            // Edge has no equality override, so Contains compares references and a newly built
-            // edge is never found.
-            if (!(n1.AdjacentEdges.Contains(e1)))
+            // Edge has no equality override, so an existing crossing is found by its end node;
+            // the border is built in both cluster orders.
+            if (!n1.AdjacentEdges.Any(e => e.EndNode == n2))
                 n1.AdjacentEdges.Add(e1);
-            if (!n2.AdjacentEdges.Contains(e2))
+            if (!n2.AdjacentEdges.Any(e => e.EndNode == n1))
                 n2.AdjacentEdges.Add(e2);
 
         }
@@ -246,9 +246,10 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
         /// <param name="graph"></param>
         internal static void ConnectToBorder(Node s, Cluster c, int level, AbstractGraph graph, bool theta)
         {
-            // Add throws if the node's coordinate is already an entrance of this cluster, for
-            // example when a start point lies on an entrance cell.
-            c.EntranceNodes.Add(s.Coordinates, s);
+            // A start point on an entrance cell leaves the stored entrance in place; searches
+            // find it by its coordinates.
+            if (!c.EntranceNodes.ContainsKey(s.Coordinates))
+                c.EntranceNodes.Add(s.Coordinates, s);
 
             // The loop also visits s itself, which searches from s to s.
             foreach (Node goal in c.EntranceNodes.Values)
@@ -365,9 +366,8 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                         float distanceTowardsGoal = SearchForDistance(path);
                         float distanceTowardsStart = SearchForDistance(backPath);
 
-                        // Unlike ConnectToBorder there is no path.Count check, so an empty result
-                        // still becomes an edge with weight 0.
-                        if (distanceTowardsGoal < double.PositiveInfinity)
+                        // As in ConnectToBorder, an empty result means no path and makes no edge.
+                        if (distanceTowardsGoal < double.PositiveInfinity && path.Count > 0)
                         {
                             edge12 = new Edge
                             {
@@ -380,7 +380,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
 
                             start.AdjacentEdges.Add(edge12);
                         }
-                        if (distanceTowardsStart < double.PositiveInfinity)
+                        if (distanceTowardsStart < double.PositiveInfinity && backPath.Count > 0)
                         {
                             edge21 = new Edge
                             {
@@ -400,7 +400,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
         }
 
         /// <summary>
-        /// Gives 0 for an empty path, never infinity, so the infinity checks above always pass.
+        /// Gives 0 for an empty path, never infinity, so callers check the path's Count as well.
         /// </summary>
         private static float SearchForDistance(LinkedList<Edge> path) => path.Sum(e => e.Weight);
 
@@ -457,11 +457,10 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                     // the exact node object lowCluster1's edge ends at.
                     if (c1E.EndNode == c2E.StartNode)
                     {
-                        // New higher level nodes are made at the lower level's coordinates. The
-                        // edges link to these new objects even when the cluster already holds
-                        // another node there.
-                        Node n1 = new Node(ClusterLevel(c1, c2), c1E.StartNode.Coordinates);
-                        Node n2 = new Node(ClusterLevel(c1, c2), c2E.StartNode.Coordinates);
+                        // Higher level nodes are made at the lower level's coordinates, unless the
+                        // cluster already holds a node there; then the edges link to that node.
+                        Node n1 = c1.EntranceNodes.ContainsKey(c1E.StartNode.Coordinates) ? c1.EntranceNodes[c1E.StartNode.Coordinates] : new Node(ClusterLevel(c1, c2), c1E.StartNode.Coordinates);
+                        Node n2 = c2.EntranceNodes.ContainsKey(c2E.StartNode.Coordinates) ? c2.EntranceNodes[c2E.StartNode.Coordinates] : new Node(ClusterLevel(c1, c2), c2E.StartNode.Coordinates);
 
                         Edge e1 = new Edge
                         {
@@ -480,9 +479,9 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                         List<Node> C1NodeList = new List<Node>();
                         List<Node> C2NodeList = new List<Node>();
 
-                        if (!n1.AdjacentEdges.Contains(e1))
+                        if (!n1.AdjacentEdges.Any(e => e.EndNode == n2))
                             n1.AdjacentEdges.Add(e1);
-                        if (!n2.AdjacentEdges.Contains(e2))
+                        if (!n2.AdjacentEdges.Any(e => e.EndNode == n1))
                             n2.AdjacentEdges.Add(e2);
                         if (!c1.EntranceNodes.ContainsKey(n1.Coordinates))
                         {
@@ -495,10 +494,9 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                             C2NodeList.Add(n2);
                         }
 
-                        // Each match replaces the whole list for the level with at most one node,
-                        // so NodesInLevels keeps only the last match.
-                        graph.NodesInLevels[c1.Level] = C1NodeList;
-                        graph.NodesInLevels[c2.Level] = C2NodeList;
+                        // Each match adds its new nodes to the level's list.
+                        (graph.NodesInLevels[c1.Level] ??= new List<Node>()).AddRange(C1NodeList);
+                        (graph.NodesInLevels[c2.Level] ??= new List<Node>()).AddRange(C2NodeList);
                     }
 
                 }

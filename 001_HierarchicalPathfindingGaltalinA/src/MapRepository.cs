@@ -28,12 +28,12 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             "(" +
             @"((?<type>type\s{1}octile)?)?" +
             @"\n" +
-            @"((?<height>height\s{1}\d+)?)?" +
+            @"(?<height>height\s{1}\d+)" +
             @"\n" +
-            @"((?<width>width\s{1}\d+)?)?" +
+            @"(?<width>width\s{1}\d+)" +
             @"\n" +
             @"((?<map>\.|@|T)?)"
-            + ")" + "?" +
+            + ")" +
             @"(map)?" +
             @"(((?<mapLine>\n[\W|T|G|O|S|W](\.*@*T*O*S*W*G*)*)?)?)"
             , RegexOptions.IgnorePatternWhitespace
@@ -59,9 +59,9 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                 , RegexOptions.IgnorePatternWhitespace
                 );
 
-        //extract data from map columns / map rows;
+        //extract data from map columns / map rows; a row may hold only map letters such as T or W.
         private static Regex findMapLine = new Regex(
-            @"[\.+|@+]",
+            @"[\.+|@+TOWGS]",
             RegexOptions.IgnorePatternWhitespace
             );
         #endregion
@@ -99,15 +99,16 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             int count = 0;
 
             // Bounds run from (0,0) to (Width-1, Height-1), so both corners are inclusive cell
-            // coordinates; a 4x3 map gives Lower = (3,2).
-            map.Boundaries = new Bounds { Upper = new Point(0, 0), Lower = new Point(map.Width - 1, map.Height - 1) };
+            // coordinates; Lower holds the smaller corner, as IsInside expects, and a 4x3 map gives
+            // Upper = (3,2).
+            map.Boundaries = new Bounds { Lower = new Point(0, 0), Upper = new Point(map.Width - 1, map.Height - 1) };
             map.CharRepresentation = new char[map.Height][];
             map.BinaryRepresentation = new int[map.Height][];
             map.Base = new bool[map.Height][];
 
             
-            // Every line that contains '.' or '@' is taken as a grid row, in file order, and the
-            // row counter picks the target row.
+            // Every line that contains '.', '@' or a map letter is taken as a grid row, in file
+            // order, and the row counter picks the target row.
             foreach (var line in File.ReadLines(filePath))
             {
                 Match mapLine = findMapLine.Match(line);

@@ -152,11 +152,13 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             priorityQueue.Enqueue(start, Pathfinding.EuklidianDistance(start, end));
             float oldEdgeCost = float.PositiveInfinity;
 
-            // Parent links from an earlier search are cleared, but only on base-level nodes.
+            // Parent links from an earlier search are cleared on base-level nodes and on the start;
+            // every other node gets its parent when this search reaches it.
             foreach (var nodeToSet in graph.BaseLowLevelGraph.LowLevelNodes.Values)
             {
                 nodeToSet.ParentNode = null;
             }
+            start.ParentNode = null;
             //in pseudocode s.Node ist activeNode
 
             while (priorityQueue.Count > 0)
@@ -197,19 +199,21 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                     // active node has a parent that can see the neighbour.
                     if (pathEdges.Count > 0 && activeNode.ParentNode != null && Pathfinding.LineOfSight(activeNode.ParentNode.Coordinates, nextNode.Coordinates, graph))
                     {                     
-                        var newCost = compareCost[activeNode.Coordinates] + edge.Weight + activeNode.ParentNode.ParentCost;
+                        // The shortcut is a straight move from the parent, so it costs the parent's
+                        // cost plus the straight-line distance.
+                        var shortcutWeight = Pathfinding.EuklidianDistance(activeNode.ParentNode, nextNode);
+                        var newCost = compareCost[activeNode.ParentNode.Coordinates] + shortcutWeight;
                         if (newCost >= oldEdgeCost)
                         {
                             continue;
                         }
 
                         nextNode.ParentNode = activeNode.ParentNode;
-                        nextNode.ParentCost = edge.Weight;
+                        nextNode.ParentCost = shortcutWeight;
 
-                        // This changes the shared Edge object in place, so its StartNode stays
-                        // altered for later searches and for the graph.
-                        edge.StartNode = activeNode.ParentNode;
-                        pathEdges[nextNode.Coordinates] = edge;
+                        // A new edge stands for the shortcut, so the graph's own edges keep their
+                        // start nodes.
+                        pathEdges[nextNode.Coordinates] = new Edge { StartNode = activeNode.ParentNode, EndNode = nextNode, Type = Position.InterEdge, Weight = shortcutWeight };
 
                         compareCost[nextNode.Coordinates] = newCost;
                         priorityQueue.Enqueue(nextNode, newCost + Pathfinding.EuklidianDistance(nextNode, end));
@@ -244,11 +248,12 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             AbstractGraphRepository.InsertNode(s, abstractGraph, theta);
             AbstractGraphRepository.InsertNode(g, abstractGraph, theta);
 
-            var path = Pathfinding.SearchForPathTheta(s, g, abstractGraph, null, maxLevel);
+            var path = theta ? Pathfinding.SearchForPathTheta(s, g, abstractGraph, null, maxLevel) : Pathfinding.SearchForPath(s, g, abstractGraph, null, maxLevel);
 
 
-            // An empty top-level path makes FirstOrDefault return null and this call throws.
-            var refinedPath = Pathfinding.RefinePath(path.FirstOrDefault().LowerLevelPath, abstractGraph);
+            // Every edge of the top-level path is refined; an empty path, when no route exists,
+            // gives an empty result.
+            var refinedPath = Pathfinding.RefinePath(path, abstractGraph);
             var thetaPath = Pathfinding.RefinePathTheta(path, abstractGraph);
 
             var smoothPath = PathSmoothing(refinedPath, abstractGraph);
@@ -263,11 +268,13 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
         /// </summary>
         private static LinkedList<Edge> PathSmoothing(LinkedList<Edge> llPath, AbstractGraph abstractGraph)
         {
+            // A path of fewer than two edges has nothing to smooth.
+            if (llPath.Count < 2)
+                return llPath;
             var counter = 0;
             var smoothPath = new LinkedList<Edge>();
             smoothPath.AddLast(llPath.ElementAt(0));
-            // Paths of fewer than three edges skip the loop; a path of one edge is added twice, as
-            // both first and last.
+            // Paths of two edges skip the loop and keep both.
             for (int i = 1; i < llPath.Count - 1; i++)
             {
                 var a = smoothPath.ElementAt(counter).StartNode.Coordinates;

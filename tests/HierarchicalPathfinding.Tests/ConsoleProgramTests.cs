@@ -40,6 +40,11 @@ namespace HierarchicalPathfinding.Tests
             Assert.StartsWith("s", levelOne[0]);
             Assert.Contains(levelOne, l => l.Contains('x'));
             Assert.Contains(withPath, l => l.Contains('P'));
+            // The whole path is drawn, from the start (18,0) to the goal (23,0), and it passes
+            // below the wall's end at row 29.
+            Assert.Equal('P', withPath[0][18]);
+            Assert.Equal('P', withPath[0][23]);
+            Assert.Contains(withPath.Skip(30), l => l.Contains('P'));
         }
     }
 }

@@ -59,15 +59,22 @@ namespace HierarchicalPathfinding.Tests
 
         static void AssertGridPath(Map map, LinkedList<Edge> path, Point start, Point goal)
         {
-            Assert.Equal(start, path.First.Value.StartNode.Coordinates);
-            Assert.Equal(goal, path.Last.Value.EndNode.Coordinates);
+            AssertGridSteps(map.Base, path.Select(e => (e.StartNode.Coordinates, e.EndNode.Coordinates)).ToList(), start, goal);
+        }
+
+        /// <summary>
+        /// Each step starts where the one before ended and moves to a free neighbouring cell.
+        /// </summary>
+        internal static void AssertGridSteps(bool[][] blocked, List<(Point From, Point To)> steps, Point start, Point goal)
+        {
+            Assert.Equal(start, steps.First().From);
+            Assert.Equal(goal, steps.Last().To);
             Point at = start;
-            foreach (var edge in path)
+            foreach (var (from, to) in steps)
             {
-                Point to = edge.EndNode.Coordinates;
-                Assert.Equal(at, edge.StartNode.Coordinates);
+                Assert.Equal(at, from);
                 Assert.True(Math.Abs(to.X - at.X) <= 1 && Math.Abs(to.Y - at.Y) <= 1, $"{at} -> {to} is no grid step");
-                Assert.False(map.Base[to.Y][to.X], $"{to} is blocked");
+                Assert.False(blocked[to.Y][to.X], $"{to} is blocked");
                 at = to;
             }
         }
