@@ -24,9 +24,9 @@ namespace HierarchicalPathfindingApplication
             builder.Assemblies.Add(Assembly.Load("HierarchicalPathfinding.Models"));
 
             // Every DLL in the plugins folder under the current working directory is added to the
-            // IoC scan, so add-in IAlgorithm types get bound too; a missing folder makes the
-            // enumeration throw.
-            var files = Directory.EnumerateFiles(Path.Combine(Directory.GetCurrentDirectory(), "plugins"), "*.dll");
+            // IoC scan, so add-in IAlgorithm types get bound too; without the folder there are none.
+            var plugins = Path.Combine(Directory.GetCurrentDirectory(), "plugins");
+            var files = Directory.Exists(plugins) ? Directory.EnumerateFiles(plugins, "*.dll") : new string[0];
             foreach (var file in files)
             {
                 var assm = Assembly.LoadFile(file);

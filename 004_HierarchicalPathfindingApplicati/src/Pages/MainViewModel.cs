@@ -141,9 +141,12 @@ namespace HierarchicalPathfindingApplication.Pages
 
             var viewModel = _setParameters.Invoke();
 
-            _windowManager.ShowDialog(viewModel);
+            // Cancel or closing the dialog keeps the values set before.
+            if (_windowManager.ShowDialog(viewModel) != true)
+            {
+                return;
+            }
 
-            // The dialog values are copied back whatever way the dialog closed.
             StartX = viewModel.StartX;
             StartY = viewModel.StartY;
             GoalX = viewModel.GoalX;
@@ -151,9 +154,9 @@ namespace HierarchicalPathfindingApplication.Pages
             MaxLevel = viewModel.MaxLevel;
             ClusterSize = viewModel.ClusterSize;
 
-            // Before any tab has been opened or searched, only the fields are stored and no tab is
-            // updated.
-            if (_tab is null)
+            // While no tab is open, before the first one or after the last was closed, only the
+            // fields are stored and no tab is updated.
+            if (selectedTab is null)
             { 
                 return;
             }
