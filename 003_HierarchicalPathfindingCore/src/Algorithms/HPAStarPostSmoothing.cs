@@ -2,6 +2,7 @@ using HierarchicalPathfinding.Core.Factories;
 using HierarchicalPathfinding.Core.Models;
 using HierarchicalPathfinding.Models.Assets;
 using System.Collections.Generic;
+using System.Drawing;
 
 namespace HierarchicalPathfinding.Core.Algorithms
 {
@@ -14,7 +15,10 @@ namespace HierarchicalPathfinding.Core.Algorithms
         public BaseGraph BaseGraph { get; set; }
         public AbstractGraph AbsGraph { get; set; }
         public LinkedList<Edge> PathToRefine { get; set; }
-        public int NodesExpanded { get; set; }
+        public int NodesExpandedCount { get; set; }
+        public HashSet<Point> NodesExpanded { get; set; }
+        public int StartGoalExpandedCount { get; set; }
+        public HashSet<Point> StartGoalExpanded { get; set; }
         public LinkedList<Edge> Path { get; set; }
         public int ClusterSize { get; set; }
 
@@ -28,9 +32,9 @@ namespace HierarchicalPathfinding.Core.Algorithms
             BaseGraph = new BaseGraph(map, MapRepository.GetNodesAndEdges(map));
         }
 
-        public void BuildHierarchy(Map map, int clusterSize)
+        public void BuildHierarchy(Map map, int clusterSize, Node start, Node goal)
         {
-            AbsGraph = AbstractGraphRepository.BuildGraph(BaseGraph, clusterSize, map);
+            AbsGraph = AbstractGraphRepository.BuildGraph(BaseGraph, clusterSize, map, start, goal);
             // Start and goal are inserted after the cluster graph is built so the hierarchical
             // search can begin and end on them.
             AbstractGraphRepository.InsertNode(Start, AbsGraph, false);
@@ -40,8 +44,8 @@ namespace HierarchicalPathfinding.Core.Algorithms
         public void SearchForPath()
         {
             PathToRefine = HPAStarPostSmoothingSearch.HierarchicalSearch(Start, Goal, AbsGraph);
-            // Copies the base graph's counter, so NodesExpanded holds whatever total BaseGraph
-            // reports after the search.
+            // Copies the base graph's record, so NodesExpanded holds whatever BaseGraph reports
+            // after the search.
             NodesExpanded = BaseGraph.NodesExpanded;
         }
 
