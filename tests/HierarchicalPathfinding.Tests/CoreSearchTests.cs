@@ -145,6 +145,11 @@ namespace HierarchicalPathfinding.Tests
             AssertSmoothedPath(map, result, Run(Algorithm("A*"), map, Start, Goal), Start, Goal);
             // Any line from start to goal must pass below (20,29): at least 60 long.
             Assert.True(result.Length > 60, $"length {result.Length}");
+
+            // A single step stays one step of length 1.
+            var step = Run(Algorithm("A* PS"), map, new Point(5, 5), new Point(6, 5));
+            Assert.Single(step.Path);
+            Assert.Equal(1, step.Length);
         }
 
         [Fact]

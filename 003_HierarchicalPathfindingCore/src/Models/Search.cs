@@ -311,12 +311,15 @@ namespace HierarchicalPathfinding.Core.Models
         /// <summary>
         /// Keeps an edge only where the last kept start cell cannot see the start of the following
         /// edge, and gives each kept edge a straight-line weight from the previous kept cell; the
-        /// first and last edges are always kept, so an empty path throws.
+        /// first and last edges are always kept, and a path of fewer than two edges stays as it is.
         /// </summary>
         public static LinkedList<Edge> PathSmoothing(LinkedList<Edge> llPath, BaseGraph baseGraph)
         {
             // Copies of the edges take the new weights, so the graph's own edges stay as they were.
             llPath = new LinkedList<Edge>(llPath.Select(e => new Edge() { StartNode = e.StartNode, EndNode = e.EndNode, Type = e.Type, Weight = e.Weight, Level = e.Level }));
+            // An empty path (no route) or a single step has nothing to smooth.
+            if (llPath.Count < 2)
+                return llPath;
             // j indexes the last edge in smoothPath.
             int j = 0;
             LinkedList<Edge> smoothPath = new LinkedList<Edge>();
