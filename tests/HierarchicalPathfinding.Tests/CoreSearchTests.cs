@@ -216,6 +216,10 @@ namespace HierarchicalPathfinding.Tests
             var result = Run(Algorithm("HPA* LEC"), map, start, goal);
 
             AssertGridPath(map, result.Path, start, goal);
+
+            // A goal on the entrance cell (19,19) is reached as well.
+            var open = Load((x, y) => false);
+            AssertGridPath(open, Run(Algorithm("HPA* LEC"), open, Start, new Point(19, 19)).Path, Start, new Point(19, 19));
         }
 
         [Fact]

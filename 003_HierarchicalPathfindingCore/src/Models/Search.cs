@@ -49,9 +49,9 @@ namespace HierarchicalPathfinding.Core.Models
                 Node activeNode = OPEN.Dequeue();
 
                 // Lazy mode builds intra-cluster edges only when a node is first reached; start
-                // and goal are skipped, and whole_clusters keeps each cluster from being built
-                // twice in one search.
-                if (lazy && activeNode != start && activeNode != end && !nodesExpanded.Contains(activeNode.Coordinates))
+                // and goal cells are skipped, whichever node stands for them, and whole_clusters
+                // keeps each cluster from being built twice in one search.
+                if (lazy && activeNode.Coordinates != start.Coordinates && activeNode.Coordinates != end.Coordinates && !nodesExpanded.Contains(activeNode.Coordinates))
                 {
                     var activeCluster = new Cluster();
                     for (int i = 1; i <= graph.Levels; i++)
