@@ -19,7 +19,7 @@ namespace HierarchicalPathfinding.Tests
             {
                 root = root.Parent;
             }
-            var info = new ProcessStartInfo("dotnet", "run --no-build --project 001_HierarchicalPathfindingGaltalinA")
+            var info = new ProcessStartInfo("dotnet", "run --no-build --project Hierarchical_Pathfinding_Galtalin")
             {
                 WorkingDirectory = root.FullName,
                 RedirectStandardError = true
