@@ -43,7 +43,7 @@ namespace HierarchicalPathfinding.Core.Algorithms
         {
             // The abstract graph is reused only when the map is the same instance and the cluster
             // size matches; reference equality means an edited copy of a map forces a rebuild.
-            if (AbsGraph == null || !((object)AbsGraph.SourceMap == (object)BaseMap) || !(AbsGraph.ClusterSize == clusterSize))
+            if (AbsGraph == null || !(AbsGraph.SourceMap == BaseMap) || !(AbsGraph.ClusterSize == clusterSize))
             {
                 AbsGraph = AbstractGraphRepository.BuildGraph(BaseGraph, clusterSize, map, start, goal);
             }

@@ -50,7 +50,7 @@ namespace HierarchicalPathfinding.Core.Algorithms
         {
             // Only the map instance is compared; a new clusterSize with the same map keeps the old
             // clusters.
-            if (AbsGraph == null || !((object)AbsGraph.SourceMap == (object)BaseMap))
+            if (AbsGraph == null || !(AbsGraph.SourceMap == BaseMap))
             {
                 AbsGraph = AbstractGraphRepository.BuildGraph(BaseGraph, clusterSize, map, start, goal);
             }

@@ -13,9 +13,8 @@ namespace HierarchicalPathfinding.Core.Models
         {
             // Plain A* on the base graph with no cluster limits, then smoothed to cut redundant
             // turns.
-            var speedyp = Search.SearchForPath(s, g, null, null, 1, bgraph, false, false);
-            var options = Search.PathSmoothing(speedyp, bgraph);
-            return options;
+            var path = Search.SearchForPath(s, g, null, null, 1, bgraph, false, false);
+            return Search.PathSmoothing(path, bgraph);
         }
     }
 }

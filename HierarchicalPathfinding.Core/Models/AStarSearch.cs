@@ -14,8 +14,7 @@ namespace HierarchicalPathfinding.Core.Models
         /// </summary>
         public static LinkedList<Edge> PureSearch(Node s, Node g, BaseGraph bgraph)
         {
-            var speedyp = Search.SearchForPath(s, g, null, null, 1, bgraph, false, false);
-            return speedyp;
+            return Search.SearchForPath(s, g, null, null, 1, bgraph, false, false);
         }
     }
 }

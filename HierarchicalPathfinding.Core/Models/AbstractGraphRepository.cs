@@ -59,9 +59,6 @@ namespace HierarchicalPathfinding.Core.Models
 
                         buildEntrances.Add(clusters);
                     }
-                    else
-                    {
-                    }
                 }
             }
 
@@ -99,9 +96,6 @@ namespace HierarchicalPathfinding.Core.Models
                         }
 
                         buildEntrances.Add(clusters);
-                    }
-                    else
-                    {
                     }
                 }
             }
@@ -151,9 +145,6 @@ namespace HierarchicalPathfinding.Core.Models
 
                         buildEntrances.Add(clusters);
                     }
-                    else
-                    {
-                    }
                 }
             }
         }
@@ -179,9 +170,6 @@ namespace HierarchicalPathfinding.Core.Models
                         }
 
                         buildEntrances.Add(clusters);
-                    }
-                    else
-                    {
                     }
                 }
             }

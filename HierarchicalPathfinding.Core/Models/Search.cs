@@ -16,21 +16,21 @@ namespace HierarchicalPathfinding.Core.Models
         /// </summary>
         public static LinkedList<Edge> SearchForPath(Node start, Node end, AbstractGraph graph, Cluster c = null, int? level = null, BaseGraph bgraph = null, bool lazy = false, bool startGoalInsert = false)
         {
-            Node novyStart = null;
-            Node novyEnd = null;
+            Node insertedStart = null;
+            Node insertedEnd = null;
             if (level == 1)
             {
-                novyStart = bgraph.LowLevelNodes[start.Coordinates];
-                novyEnd = bgraph.LowLevelNodes[end.Coordinates];
+                insertedStart = bgraph.LowLevelNodes[start.Coordinates];
+                insertedEnd = bgraph.LowLevelNodes[end.Coordinates];
             }else
             {
                 // FirstOrDefault yields null when no cluster at this level has an entrance at
                 // these coordinates, and the search would then fail on start.Coordinates.
-                novyStart = graph.C[level.Value -1].Where(e => e.EntranceNodes.ContainsKey(start.Coordinates)).Select(bh => bh.EntranceNodes[start.Coordinates]).FirstOrDefault();
-                novyEnd = graph.C[level.Value -1].Where(bk => bk.EntranceNodes.ContainsKey(end.Coordinates)).Select(bl => bl.EntranceNodes[end.Coordinates]).FirstOrDefault();
+                insertedStart = graph.C[level.Value -1].Where(cluster => cluster.EntranceNodes.ContainsKey(start.Coordinates)).Select(cluster => cluster.EntranceNodes[start.Coordinates]).FirstOrDefault();
+                insertedEnd = graph.C[level.Value -1].Where(cluster => cluster.EntranceNodes.ContainsKey(end.Coordinates)).Select(cluster => cluster.EntranceNodes[end.Coordinates]).FirstOrDefault();
             }
-            start = novyStart;
-            end = novyEnd;
+            start = insertedStart;
+            end = insertedEnd;
 
             HashSet<Point> nodesExpanded = new HashSet<Point>();
             Dictionary<Point, Edge> pathEdges = new Dictionary<Point, Edge>();
@@ -38,7 +38,7 @@ namespace HierarchicalPathfinding.Core.Models
             HashSet<Cluster> whole_clusters = new HashSet<Cluster>();
             SimplePriorityQueue<Node, float> OPEN = new SimplePriorityQueue<Node, float>();
 
-            (fScore)[start.Coordinates] = 0.0f;
+            fScore[start.Coordinates] = 0.0f;
             // Priority is cost so far plus straight-line distance to the goal; the start has cost
             // 0, so its priority is the pure distance.
             OPEN.Enqueue(start, EuklidianDistance(start, end));
@@ -65,9 +65,9 @@ namespace HierarchicalPathfinding.Core.Models
                     }
                     // After building edges, the node is replaced by the entrance node stored in a
                     // cluster at its own level, so its AdjacentEdges include the edges just added.
-                    if ((graph.C[activeNode.Level].Where(e => e.EntranceNodes.ContainsKey(activeNode.Coordinates)).Select(bp => bp.EntranceNodes[activeNode.Coordinates]).FirstOrDefault()) != null)
+                    if ((graph.C[activeNode.Level].Where(cluster => cluster.EntranceNodes.ContainsKey(activeNode.Coordinates)).Select(cluster => cluster.EntranceNodes[activeNode.Coordinates]).FirstOrDefault()) != null)
                     {
-                        activeNode = graph.C[activeNode.Level].Where(e => e.EntranceNodes.ContainsKey(activeNode.Coordinates)).Select(bs => bs.EntranceNodes[activeNode.Coordinates]).FirstOrDefault();
+                        activeNode = graph.C[activeNode.Level].Where(cluster => cluster.EntranceNodes.ContainsKey(activeNode.Coordinates)).Select(cluster => cluster.EntranceNodes[activeNode.Coordinates]).FirstOrDefault();
                     }else
                     {
                         Cluster containingCluster = ClusterRepository.DetermineCluster(activeNode, activeNode.Level, graph);
@@ -154,20 +154,20 @@ namespace HierarchicalPathfinding.Core.Models
         /// </summary>
         public static LinkedList<Edge> SearchForPathInsideCluster(Node start, Node end, AbstractGraph graph, Cluster c = null, int? level = null, BaseGraph bgraph = null, bool startGoalInsert = false, bool connectToBorder = false)
         {
-            Node novyStart = null;
-            Node novyEnd = null;
+            Node insertedStart = null;
+            Node insertedEnd = null;
             if (level == 1)
             {
-                novyStart = bgraph.LowLevelNodes[start.Coordinates];
-                novyEnd = bgraph.LowLevelNodes[end.Coordinates];
+                insertedStart = bgraph.LowLevelNodes[start.Coordinates];
+                insertedEnd = bgraph.LowLevelNodes[end.Coordinates];
             }
             else
             {
-                novyStart = graph.C[level.Value - 1].Where(e => e.EntranceNodes.ContainsKey(start.Coordinates)).Select(bh => bh.EntranceNodes[start.Coordinates]).FirstOrDefault();
-                novyEnd = graph.C[level.Value - 1].Where(bl => bl.EntranceNodes.ContainsKey(end.Coordinates)).Select(bn => bn.EntranceNodes[end.Coordinates]).FirstOrDefault();
+                insertedStart = graph.C[level.Value - 1].Where(cluster => cluster.EntranceNodes.ContainsKey(start.Coordinates)).Select(cluster => cluster.EntranceNodes[start.Coordinates]).FirstOrDefault();
+                insertedEnd = graph.C[level.Value - 1].Where(cluster => cluster.EntranceNodes.ContainsKey(end.Coordinates)).Select(cluster => cluster.EntranceNodes[end.Coordinates]).FirstOrDefault();
             }
-            start = novyStart;
-            end = novyEnd;
+            start = insertedStart;
+            end = insertedEnd;
 
             HashSet<Point> nodesExpanded = new HashSet<Point>();
             Dictionary<Point, Edge> pathEdges = new Dictionary<Point, Edge>();
@@ -279,15 +279,15 @@ namespace HierarchicalPathfinding.Core.Models
         public static LinkedList<Edge> RefinePath(LinkedList<Edge> absPath, AbstractGraph abstractGraph)
         {
             LinkedList<Edge> loPath = new LinkedList<Edge>();
-            Queue<Edge> nasa = new Queue<Edge>();
+            Queue<Edge> queue = new Queue<Edge>();
             foreach (var edge in absPath)
             {
                 edge.SetLevel(abstractGraph.Levels);
-                nasa.Enqueue(edge);
+                queue.Enqueue(edge);
             }
-            while (nasa.Count > 0)
+            while (queue.Count > 0)
             {
-                Edge activeEdge = nasa.Dequeue();
+                Edge activeEdge = queue.Dequeue();
                 if (activeEdge.Level == 0)
                 {
                     loPath.AddLast(activeEdge);
@@ -296,13 +296,13 @@ namespace HierarchicalPathfinding.Core.Models
                     foreach (var subedge in activeEdge.LowerLevelPath)
                     {
                         subedge.SetLevel(activeEdge.Level-1);
-                        nasa.Enqueue(subedge);
+                        queue.Enqueue(subedge);
                     }
                 }
                 else if(activeEdge.Type == Position.InterEdge)
                 {
                     activeEdge.SetLevel(activeEdge.Level - 1);
-                    nasa.Enqueue(activeEdge);
+                    queue.Enqueue(activeEdge);
                 }
             }
             return loPath;
@@ -442,18 +442,18 @@ namespace HierarchicalPathfinding.Core.Models
                     // With start (0,0) and end (4,2), x = 1 gives y = Round(0.5) = 0 (MathF.Round
                     // rounds halves to even), and x = 3 gives Round(1.5) = 2.
                     float y = MathF.Round(start.Y + dy * (float)(x - start.X) / dx);
-                    int aaa = xpos > 0 ? x - xpos : x;
-                    int bbb = (int)MathF.Min((int)y, (int)lasty);
+                    int cellX = xpos > 0 ? x - xpos : x;
+                    int cellY = (int)MathF.Min((int)y, (int)lasty);
 
                     // The width test reads row 1, so the map needs at least two rows.
-                    if (baseGraph.SourceMap.Base.Count() <= bbb || baseGraph.SourceMap.Base[1].Length <= aaa)
+                    if (baseGraph.SourceMap.Base.Count() <= cellY || baseGraph.SourceMap.Base[1].Length <= cellX)
                     {
                         return false;
                     }
-                    if (baseGraph.SourceMap.Base[bbb][aaa]) return false;
+                    if (baseGraph.SourceMap.Base[cellY][cellX]) return false;
 
-                    bbb = (int)MathF.Max((int)y, (int)lasty);
-                    if (baseGraph.SourceMap.Base[bbb][aaa]) return false;
+                    cellY = (int)MathF.Max((int)y, (int)lasty);
+                    if (baseGraph.SourceMap.Base[cellY][cellX]) return false;
                     lasty = y;
                 }
             }
@@ -463,17 +463,17 @@ namespace HierarchicalPathfinding.Core.Models
                 for (int y = start.Y + ypos; y != (end.Y + ypos); y += ypos)
                 {
                     float x = MathF.Round(start.X + dx * (float)(y - start.Y) / dy);
-                    int bbb = ypos > 0 ? y - ypos : y;
-                    int aaa = (int)MathF.Min((int)x, (int)lastx);
+                    int cellY = ypos > 0 ? y - ypos : y;
+                    int cellX = (int)MathF.Min((int)x, (int)lastx);
 
-                    if (baseGraph.SourceMap.Base.Count() <= bbb || baseGraph.SourceMap.Base[1].Length <= aaa)
+                    if (baseGraph.SourceMap.Base.Count() <= cellY || baseGraph.SourceMap.Base[1].Length <= cellX)
                     {
                         return false;
                     }
-                    if (baseGraph.SourceMap.Base[bbb][aaa]) return false;
+                    if (baseGraph.SourceMap.Base[cellY][cellX]) return false;
 
-                    aaa = (int)MathF.Max((int)x, (int)lastx);
-                    if (baseGraph.SourceMap.Base[bbb][aaa]) return false;
+                    cellX = (int)MathF.Max((int)x, (int)lastx);
+                    if (baseGraph.SourceMap.Base[cellY][cellX]) return false;
                     lastx = x;
                 }
             }
