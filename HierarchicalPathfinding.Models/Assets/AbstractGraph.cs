@@ -35,17 +35,17 @@ namespace HierarchicalPathfinding.Models.Assets
         private int GetNumberOfLevels(BaseGraph graph, int clusterSize)
         {
             int levels = 1;
-            int upperCluster = 0, lowerCluster = 0;
+            int xClusters = 0, yClusters = 0;
             do
             {
                 // Side of a level (levels + 1) cluster: with size 10, passes give 20, then 40, then 80.
-                int levelClusterSize = (int)(Math.Pow(2.0, (double)levels) * clusterSize);
+                int levelClusterSize = (int)(Math.Pow(2.0, levels) * clusterSize);
                 // Rounded up, as BuildClusters counts its clusters.
-                upperCluster = (int) Math.Ceiling((decimal)graph.SourceMap.Width / levelClusterSize);
-                lowerCluster = (int)Math.Ceiling((decimal)graph.SourceMap.Height / levelClusterSize);
+                xClusters = (int) Math.Ceiling((decimal)graph.SourceMap.Width / levelClusterSize);
+                yClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Height / levelClusterSize);
                 levels++;
             }
-            while (upperCluster > 1 || lowerCluster > 1);
+            while (xClusters > 1 || yClusters > 1);
             // Example: size 10 on a 100x100 map gives sides 20, 40, 80 and 160, and this returns 5.
             return levels;
         }

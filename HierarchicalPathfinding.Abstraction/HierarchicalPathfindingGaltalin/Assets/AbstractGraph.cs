@@ -25,17 +25,17 @@ namespace HierarchicalPathfindingGaltalin.Assets
         private int GetNumberOfLevels(BaseGraph graph, int clusterSize)
         {
             int level = 1;
-            int yClusters = 0;
             int xClusters = 0;
+            int yClusters = 0;
             // The cluster side doubles per level; the level where one cluster covers the map is the top.
             do
             {
                 int levelClusterSize = (int)(Math.Pow(2, level) * clusterSize);
-                yClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Width / levelClusterSize);
-                xClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Height / levelClusterSize);
+                xClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Width / levelClusterSize);
+                yClusters = (int)Math.Ceiling((decimal)graph.SourceMap.Height / levelClusterSize);
                 level++;
             }
-            while (yClusters > 1 || xClusters > 1);
+            while (xClusters > 1 || yClusters > 1);
             return level;
         }
     }

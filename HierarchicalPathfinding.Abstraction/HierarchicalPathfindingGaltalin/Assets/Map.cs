@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using static HierarchicalPathfindingGaltalin.Assets.Node;
 
 namespace HierarchicalPathfindingGaltalin.Assets
 {
