@@ -173,10 +173,10 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             Debug.WriteLine("START");
             // Row index y is the map's Y coordinate and the column index is X, matching Point(X,
             // Y).
-            foreach (int[] x in map.BinaryRepresentation)
+            foreach (int[] row in map.BinaryRepresentation)
             {
-                string[] s = new string[x.Length];
-                for (int i = 0; i < x.Length; i++)
+                string[] s = new string[row.Length];
+                for (int i = 0; i < row.Length; i++)
                 {
                     // Marks take priority in this order: path, entrance, cluster lower corner,
                     // cluster upper corner, then the raw map value.
@@ -189,7 +189,7 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                     else if (clusterEnd.Contains(new Point(i, y)))
                         s[i] = "e";
                     else
-                        s[i] = x[i].ToString();
+                        s[i] = row[i].ToString();
                 }
                 String printString = string.Join("", s);
 
@@ -228,17 +228,17 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             List<Cluster> result = new List<Cluster>();
             // Cluster side doubles per level, so each cluster holds whole clusters of the level
             // below: with clusterSize 10, level 1 is 10, level 2 is 20 and level 3 is 40 cells.
-            int cS = (int)(Math.Pow(2, level - 1) * clusterSize);
+            int sizeOfCluster = (int)(Math.Pow(2, level - 1) * clusterSize);
 
-            int xEdgeLength = cS;
-            int yEdgeLength = cS;
+            int xEdgeLength = sizeOfCluster;
+            int yEdgeLength = sizeOfCluster;
 
             // Rounding up gives a partial cluster at the far edge: a width of 25 with side 10
             // gives 3 columns, the last covering X 20 to 24.
-            int numberOfXClasters = (int)Math.Ceiling((decimal)graph.BaseLowLevelGraph.SourceMap.Width / cS);
+            int numberOfXClusters = (int)Math.Ceiling((decimal)graph.BaseLowLevelGraph.SourceMap.Width / sizeOfCluster);
             int numberOfYClusters = (int)Math.Ceiling((decimal)graph.BaseLowLevelGraph.SourceMap.Height / yEdgeLength);
 
-            for (int i = 0; i < numberOfXClasters; i++)
+            for (int i = 0; i < numberOfXClusters; i++)
             {
                 for (int j = 0; j < numberOfYClusters; j++)
                 {

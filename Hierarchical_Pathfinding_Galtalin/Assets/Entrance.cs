@@ -6,10 +6,10 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
     public class Entrance
     {
 
-        public Hierarchical_Pathfinding_Galtalin.Assets.Cluster StartCluster { get; set; }
-        public Hierarchical_Pathfinding_Galtalin.Assets.Cluster EndCluster { get; set; }
-        public Hierarchical_Pathfinding_Galtalin.Assets.Node StartNode { get; set; }
-        public Hierarchical_Pathfinding_Galtalin.Assets.Node EndNode { get; set; }
+        public Cluster StartCluster { get; set; }
+        public Cluster EndCluster { get; set; }
+        public Node StartNode { get; set; }
+        public Node EndNode { get; set; }
 
     }
 }

@@ -111,8 +111,6 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             // order, and the row counter picks the target row.
             foreach (var line in File.ReadLines(filePath))
             {
-                Match mapLine = findMapLine.Match(line);
-                bool isIt = findMapLine.Match(line).Success;
                 // A row with more matching lines than Height overflows the row arrays, and a row
                 // shorter than Width throws when it is indexed.
                 if (findMapLine.Match(line).Success) //values

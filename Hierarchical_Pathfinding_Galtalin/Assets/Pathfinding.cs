@@ -39,8 +39,8 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             {
                 // At higher levels the node is looked up among cluster entrance nodes by
                 // coordinate, and the first matching cluster is used; no match leaves it null.
-                insertedStart = graph.C[(int)level - 1].Where(e => e.EntranceNodes.ContainsKey(start.Coordinates)).Select(az => az.EntranceNodes[start.Coordinates]).FirstOrDefault();
-                insertedEnd = graph.C[(int)level - 1].Where(e => e.EntranceNodes.ContainsKey(end.Coordinates)).Select(az => az.EntranceNodes[end.Coordinates]).FirstOrDefault();
+                insertedStart = graph.C[(int)level - 1].Where(cluster => cluster.EntranceNodes.ContainsKey(start.Coordinates)).Select(cluster => cluster.EntranceNodes[start.Coordinates]).FirstOrDefault();
+                insertedEnd = graph.C[(int)level - 1].Where(cluster => cluster.EntranceNodes.ContainsKey(end.Coordinates)).Select(cluster => cluster.EntranceNodes[end.Coordinates]).FirstOrDefault();
             }
             start = insertedStart;
             end = insertedEnd;
@@ -135,8 +135,8 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             }
             else
             {
-                insertedStart = graph.C[(int)level - 1].Where(e => e.EntranceNodes.ContainsKey(start.Coordinates)).Select(az => az.EntranceNodes[start.Coordinates]).FirstOrDefault();
-                insertedEnd = graph.C[(int)level - 1].Where(e => e.EntranceNodes.ContainsKey(end.Coordinates)).Select(az => az.EntranceNodes[end.Coordinates]).FirstOrDefault();
+                insertedStart = graph.C[(int)level - 1].Where(cluster => cluster.EntranceNodes.ContainsKey(start.Coordinates)).Select(cluster => cluster.EntranceNodes[start.Coordinates]).FirstOrDefault();
+                insertedEnd = graph.C[(int)level - 1].Where(cluster => cluster.EntranceNodes.ContainsKey(end.Coordinates)).Select(cluster => cluster.EntranceNodes[end.Coordinates]).FirstOrDefault();
             }
             start = insertedStart;
             end = insertedEnd;
@@ -277,8 +277,6 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
             // Paths of two edges skip the loop and keep both.
             for (int i = 1; i < llPath.Count - 1; i++)
             {
-                var a = smoothPath.ElementAt(counter).StartNode.Coordinates;
-                var b = llPath.ElementAt(i + 1).StartNode.Coordinates;
                 if (!LineOfSight(smoothPath.ElementAt(counter).StartNode.Coordinates, llPath.ElementAt(i + 1).StartNode.Coordinates, abstractGraph))
                 {
                     counter++;
