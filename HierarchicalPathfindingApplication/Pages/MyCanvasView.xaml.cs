@@ -83,11 +83,9 @@ namespace HierarchicalPathfindingApplication.Pages
             // render to backing store - faster subsequent displays
             Execute.PostToUIThread(() =>
             {
-                var stopwatch = Stopwatch.StartNew();
                 var drawingContext = _backingStore.Open();
                 Render(drawingContext);
                 drawingContext.Close();
-                stopwatch.Stop();
             });
         }
 
@@ -194,8 +192,6 @@ namespace HierarchicalPathfindingApplication.Pages
                     // The spacing comes from the first cluster of the level. The bounds are
                     // inclusive, so 0..9 gives 10 cells, a step of 10 * CellSize.
                     var clust = _tab.AbsGraph.C[level].First();
-                    var clusterDims = clust.Bounds.Upper.X - clust.Bounds.Lower.X;
-                    var clusterSize = clust.Bounds.Upper.X - clust.Bounds.Lower.X;
                     for (var i = 0D; i < width; i += CellSize * ((clust.Bounds.Upper.X - clust.Bounds.Lower.X) + 1))
                     {
                         // i j corresponds to x y
@@ -269,7 +265,6 @@ namespace HierarchicalPathfindingApplication.Pages
             if (_tab.StartSet)
             {
                 var rect = new Rect(_tab.Start.X * CellSize, _tab.Start.Y * CellSize, CellSize, CellSize);
-                var center = rect.Center();
                 drawingContext.DrawRectangle(Brushes.LightSkyBlue, null, rect);
             }
 
@@ -279,7 +274,6 @@ namespace HierarchicalPathfindingApplication.Pages
             {
                 // render goal
                 var rect = new Rect(_tab.Goal.X * CellSize, _tab.Goal.Y * CellSize, CellSize, CellSize);
-                var center = rect.Center();
                 drawingContext.DrawRectangle(Brushes.MediumSpringGreen, null, rect);
             }
 
