@@ -130,8 +130,8 @@ namespace HierarchicalPathfinding.Core.Models
         private static void InterEdge(Cluster c1, Cluster c2, int position, AbstractGraph graph)
         {
             var coordinates = GetCoordinates(c1, c2, position);
-            var interNode1 = c1.EntranceNodes.ContainsKey(coordinates[0]) ? c1.EntranceNodes[coordinates[0]] : new Node(ClusterLevel(c1, c2), coordinates[0]);
-            var interNode2 = c2.EntranceNodes.ContainsKey(coordinates[1]) ? c2.EntranceNodes[coordinates[1]] : new Node(ClusterLevel(c1, c2), coordinates[1]);
+            var interNode1 = EntranceNodeAt(c1, c2, coordinates[0]);
+            var interNode2 = EntranceNodeAt(c2, c1, coordinates[1]);
             var interEdge1 = new Edge()
                 {StartNode = interNode1, EndNode = interNode2, Type = Position.InterEdge, Weight = 1};
             var interEdge2 = new Edge()
@@ -329,8 +329,8 @@ namespace HierarchicalPathfinding.Core.Models
                     {
                         // A cell that already is an entrance of the parent keeps its node, which
                         // then takes this crossing too.
-                        var node1 = c1.EntranceNodes.ContainsKey(e1.StartNode.Coordinates) ? c1.EntranceNodes[e1.StartNode.Coordinates] : new Node(ClusterLevel(c1, c2), e1.StartNode.Coordinates);
-                        var node2 = c2.EntranceNodes.ContainsKey(e2.StartNode.Coordinates) ? c2.EntranceNodes[e2.StartNode.Coordinates] : new Node(ClusterLevel(c1, c2), e2.StartNode.Coordinates);
+                        var node1 = EntranceNodeAt(c1, c2, e1.StartNode.Coordinates);
+                        var node2 = EntranceNodeAt(c2, c1, e2.StartNode.Coordinates);
                         var e1Low = new Edge()
                             {StartNode = node1, EndNode = node2, Type = Position.InterEdge, Weight = 1};
                         var e2Low = new Edge()
@@ -417,6 +417,15 @@ namespace HierarchicalPathfinding.Core.Models
         private static bool IsFreeBorderPoint(Point xy, AbstractGraph graph)
         {
             return graph.BaseLowLevelGraph.LowLevelNodes.ContainsKey(xy);
+        }
+
+        /// <summary>
+        /// The entrance node c already holds at these coordinates, or a new node on the level of c
+        /// and other.
+        /// </summary>
+        private static Node EntranceNodeAt(Cluster c, Cluster other, Point coordinates)
+        {
+            return c.EntranceNodes.TryGetValue(coordinates, out var node) ? node : new Node(ClusterLevel(c, other), coordinates);
         }
 
         private static int ClusterLevel(Cluster c1, Cluster c2)

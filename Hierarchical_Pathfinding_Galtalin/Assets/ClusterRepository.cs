@@ -164,8 +164,8 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
 
             // A coordinate that already has an entrance keeps its node, so the edges attach to the
             // stored node.
-            Node n1 = c1.EntranceNodes.ContainsKey(xy[0]) ? c1.EntranceNodes[xy[0]] : new Node(ClusterLevel(c1, c2), new Point(xy[0].X, xy[0].Y));
-            Node n2 = c2.EntranceNodes.ContainsKey(xy[1]) ? c2.EntranceNodes[xy[1]] : new Node(ClusterLevel(c1, c2), new Point(xy[1].X, xy[1].Y));
+            Node n1 = EntranceNodeAt(c1, c2, xy[0]);
+            Node n2 = EntranceNodeAt(c2, c1, xy[1]);
 
 
             if (!c1.EntranceNodes.ContainsKey(xy[0]))
@@ -459,8 +459,8 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
                     {
                         // Higher level nodes are made at the lower level's coordinates, unless the
                         // cluster already holds a node there; then the edges link to that node.
-                        Node n1 = c1.EntranceNodes.ContainsKey(c1E.StartNode.Coordinates) ? c1.EntranceNodes[c1E.StartNode.Coordinates] : new Node(ClusterLevel(c1, c2), c1E.StartNode.Coordinates);
-                        Node n2 = c2.EntranceNodes.ContainsKey(c2E.StartNode.Coordinates) ? c2.EntranceNodes[c2E.StartNode.Coordinates] : new Node(ClusterLevel(c1, c2), c2E.StartNode.Coordinates);
+                        Node n1 = EntranceNodeAt(c1, c2, c1E.StartNode.Coordinates);
+                        Node n2 = EntranceNodeAt(c2, c1, c2E.StartNode.Coordinates);
 
                         Edge e1 = new Edge
                         {
@@ -589,6 +589,14 @@ namespace Hierarchical_Pathfinding_Galtalin.Assets
         {
             // A cell counts as free only if it has a base graph node.
             return graph.BaseLowLevelGraph.LowLevelNodes.ContainsKey(xy);
+        }
+
+        /// <summary>
+        /// Returns the entrance node c already holds at xy, or a new node on the level of c and other
+        /// </summary>
+        private static Node EntranceNodeAt(Cluster c, Cluster other, Point xy)
+        {
+            return c.EntranceNodes.TryGetValue(xy, out var node) ? node : new Node(ClusterLevel(c, other), xy);
         }
 
         /// <summary>
